@@ -111,7 +111,7 @@ namespace Judoom
       m_nDefaultFileType = 1;  // rtf
       // This must be assigned before the next two lines, which copy it as the starting save and
       // project folders.
-      m_sRtfFilesFolder      = GLS.GetOsFolder(OS_FOLDERS.MY_DOCS);
+      m_sRtfFilesFolder      = GLS.GetOsFolder(OS_FOLDERS.MY_DOCUMENTS);
       m_sSaveToFolder        = m_sRtfFilesFolder;
       m_sCurrentProjectFolder = m_sRtfFilesFolder;
       m_sWorkingFolder       = GLS.GetOsFolder(OS_FOLDERS.APP_DATA);

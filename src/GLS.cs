@@ -376,10 +376,10 @@ namespace Judoom
         {
             int nCount = 0;
 
-            // Assume there are a zero spaces before the text start
+            // Assume a space before the text start, so leading spaces end no word
             // What I want to arrive at is a count of the number of 
             // transition from space char to non-space char.
-            char chLast = 'X';
+            char chLast = ' ';
             int i;
 
             // A word is counted when a space-like character follows a non-space one, so each word
@@ -404,8 +404,6 @@ namespace Judoom
                 chLast = ch;
             }
 
-            // Without the i > 0 check, empty text would count one word, because chLast keeps its
-            // starting 'X'.
             if (i > 0 && !IsSpace(chLast))
             {
                 // Be sure to count the last word even if no 

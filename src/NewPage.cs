@@ -5,7 +5,6 @@ using DevExpress.XtraRichEdit;
 using DevExpress.XtraTab;
 using System.Windows.Forms;
 using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraTab.ViewInfo;
 using DevExpress.XtraRichEdit.API.Native;
 using DevExpress.Office.Utils;
 

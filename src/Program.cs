@@ -1,0 +1,12 @@
+using System;
+
+namespace Judoom
+{
+    internal static class Program
+    {
+        [STAThread]
+        private static void Main(string[] args)
+        {
+        }
+    }
+}

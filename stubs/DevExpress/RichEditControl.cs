@@ -1,0 +1,203 @@
+// Stand-in for the DevExpress RichEditControl, built on the WinForms RichTextBox. It holds only
+// the types and members this project calls; page setup, rulers and views are kept as values,
+// since no page renderer is rebuilt.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+using DevExpress.Utils.Menu;
+using DevExpress.XtraEditors.Controls;
+using DevExpress.XtraRichEdit.API.Native;
+
+namespace DevExpress.XtraRichEdit
+{
+    public enum RichEditViewType { Simple, PrintLayout }
+    public enum DocumentCapability { Enabled, Disabled }
+    public enum DocumentFormat { Rtf, OpenXml, Doc, OpenDocument, PlainText }
+    public enum RichEditRulerVisibility { Hidden }
+
+    public delegate void PopupMenuShowingEventHandler(object sender, PopupMenuShowingEventArgs e);
+    public delegate void AutoCorrectEventHandler(object sender, AutoCorrectEventArgs e);
+    public delegate void RichEditInvalidFormatExceptionEventHandler(object sender, RichEditInvalidFormatExceptionEventArgs e);
+
+    public class PopupMenuShowingEventArgs : EventArgs
+    {
+        public PopupMenuShowingEventArgs(DXPopupMenu menu) { Menu = menu; }
+        public DXPopupMenu Menu { get; }
+    }
+
+    public class AutoCorrectEventArgs : EventArgs
+    {
+        public AutoCorrectInfo AutoCorrectInfo { get; set; }
+    }
+
+    public class RichEditInvalidFormatExceptionEventArgs : EventArgs
+    {
+    }
+
+    // The typed character with the text before the caret; Text starts at the start position,
+    // which begins at the typed character.
+    public class AutoCorrectInfo
+    {
+        private readonly string text;
+
+        internal AutoCorrectInfo(string text)
+        {
+            this.text = text;
+            Start = text.Length - 1;
+        }
+
+        internal int Start { get; private set; }
+        public string Text { get { return text.Substring(Start); } }
+        public string ReplaceWith { get; set; }
+
+        public bool DecrementStartPosition()
+        {
+            if (Start == 0)
+                return false;
+            Start--;
+            return true;
+        }
+
+        public bool IncrementStartPosition()
+        {
+            if (Start == text.Length - 1)
+                return false;
+            Start++;
+            return true;
+        }
+    }
+
+    public class AppearanceOptions { public bool UseFont; }
+
+    public class AppearanceObject
+    {
+        private readonly Control owner;
+        internal AppearanceObject(Control owner) { this.owner = owner; }
+        public readonly AppearanceOptions Options = new AppearanceOptions();
+        public Font Font { get { return owner.Font; } set { owner.Font = value; } }
+    }
+
+    public class RichEditAppearance
+    {
+        internal RichEditAppearance(Control owner) { Text = new AppearanceObject(owner); }
+        public AppearanceObject Text { get; }
+    }
+
+    public class RichEditBehaviorOptions { public DocumentCapability ShowPopupMenu, CreateNew, Open, Save, SaveAs; }
+    public class DocumentCapabilitiesOptions { public DocumentCapability Bookmarks; }
+    public class DocumentSaveOptions { public DocumentFormat CurrentFormat; }
+    public class FieldOptions { public bool UseCurrentCultureDateTimeFormat; }
+    public class RulerOptions { public RichEditRulerVisibility Visibility; }
+    public class MailMergeOptions { public bool KeepLastParagraph; }
+
+    public class RichEditControlOptions
+    {
+        public readonly RichEditBehaviorOptions Behavior = new RichEditBehaviorOptions();
+        public readonly DocumentCapabilitiesOptions DocumentCapabilities = new DocumentCapabilitiesOptions();
+        public readonly DocumentSaveOptions DocumentSaveOptions = new DocumentSaveOptions();
+        public readonly FieldOptions Fields = new FieldOptions();
+        public readonly RulerOptions HorizontalRuler = new RulerOptions();
+        public readonly RulerOptions VerticalRuler = new RulerOptions();
+        public readonly MailMergeOptions MailMerge = new MailMergeOptions();
+    }
+
+    public class SimpleView { public Padding Padding; }
+    public class RichEditViews { public readonly SimpleView SimpleView = new SimpleView(); }
+
+    public partial class RichEditControl : RichTextBox
+    {
+        private BorderStyles borderStyle;
+
+        public RichEditControl()
+        {
+            Appearance = new RichEditAppearance(this);
+        }
+
+        public Document Document { get; } = new Document();
+        public RichEditViewType ActiveViewType { get; set; }
+        public RichEditAppearance Appearance { get; }
+        public object MenuManager { get; set; }
+        public RichEditControlOptions Options { get; } = new RichEditControlOptions();
+        public RichEditViews Views { get; } = new RichEditViews();
+
+        public new BorderStyles BorderStyle
+        {
+            get { return borderStyle; }
+            set
+            {
+                borderStyle = value;
+                base.BorderStyle = (value == BorderStyles.NoBorder) ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
+            }
+        }
+
+        public event PopupMenuShowingEventHandler PopupMenuShowing;
+        public event AutoCorrectEventHandler AutoCorrect;
+        public event RichEditInvalidFormatExceptionEventHandler InvalidFormatException;
+
+        public void LoadDocument(string fileName, DocumentFormat format)
+        {
+            throw new NotSupportedException("The stand-in does not read documents yet.");
+        }
+
+        public void SaveDocument(string fileName, DocumentFormat format)
+        {
+            throw new NotSupportedException("The stand-in does not write documents yet.");
+        }
+    }
+}
+
+namespace DevExpress.XtraRichEdit.API.Native
+{
+    public class SectionPage { public PaperKind PaperKind; }
+    public class SectionMargins { public float Left, Right, Top, Bottom; }
+
+    public class Section
+    {
+        public readonly SectionPage Page = new SectionPage();
+        public readonly SectionMargins Margins = new SectionMargins();
+    }
+
+    public class Document
+    {
+        public readonly List<Section> Sections = new List<Section> { new Section() };
+    }
+}
+
+namespace DevExpress.Office.Utils
+{
+    public static class Units
+    {
+        // The document unit is 1/300 inch.
+        public static int HundredthsOfInchToDocuments(int value)
+        {
+            return value * 3;
+        }
+    }
+}
+
+namespace DevExpress.XtraEditors.Controls
+{
+    public enum BorderStyles { NoBorder, Flat }
+}
+
+namespace DevExpress.Utils.Menu
+{
+    public class DXMenuItem
+    {
+        public DXMenuItem(string caption, EventHandler click)
+        {
+            Caption = caption;
+            Click = click;
+        }
+
+        public string Caption { get; }
+        public EventHandler Click { get; }
+    }
+
+    public class DXPopupMenu
+    {
+        public readonly List<DXMenuItem> Items = new List<DXMenuItem>();
+    }
+}
