@@ -136,14 +136,69 @@ namespace DevExpress.XtraRichEdit
         public event AutoCorrectEventHandler AutoCorrect;
         public event RichEditInvalidFormatExceptionEventHandler InvalidFormatException;
 
+        // A file that its format's reader cannot read raises InvalidFormatException and loads
+        // nothing; what the handler throws leaves this method.
         public void LoadDocument(string fileName, DocumentFormat format)
         {
-            throw new NotSupportedException("The stand-in does not read documents yet.");
+            string text;
+            try
+            {
+                text = DocumentFiles.Read(fileName, format);
+            }
+            catch (Exception)
+            {
+                InvalidFormatException?.Invoke(this, new RichEditInvalidFormatExceptionEventArgs());
+                return;
+            }
+            if (format == DocumentFormat.Rtf || format == DocumentFormat.Doc)
+                Rtf = text;
+            else
+                Text = text;
+            Modified = false;
         }
 
         public void SaveDocument(string fileName, DocumentFormat format)
         {
-            throw new NotSupportedException("The stand-in does not write documents yet.");
+            DocumentFiles.Write(fileName, format, (format == DocumentFormat.Rtf || format == DocumentFormat.Doc) ? DocumentFiles.RepairMonoRtf(Rtf, Text) : Text);
+        }
+
+        // Each typed character goes through the AutoCorrect handlers, which may replace it and
+        // the text before it. Paragraph ends read as \r there, as in the editor's document.
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            if (e.Handled || char.IsControl(e.KeyChar) || AutoCorrect == null)
+                return;
+            AutoCorrectEventArgs args = new AutoCorrectEventArgs { AutoCorrectInfo = new AutoCorrectInfo(Text.Substring(0, SelectionStart).Replace('\n', '\r') + e.KeyChar) };
+            AutoCorrect(this, args);
+            AutoCorrectInfo info = args.AutoCorrectInfo;
+            if (info != null && info.ReplaceWith != null)
+            {
+                Select(info.Start, SelectionStart + SelectionLength - info.Start);
+                SelectedText = info.ReplaceWith;
+                e.Handled = true;
+            }
+        }
+
+        // A right click builds the menu of the editor's commands, lets PopupMenuShowing trim it,
+        // and shows what is left.
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (e.Button != MouseButtons.Right || Options.Behavior.ShowPopupMenu == DocumentCapability.Disabled)
+                return;
+            DXPopupMenu menu = new DXPopupMenu();
+            menu.Items.Add(new DXMenuItem("Undo", (s, a) => Undo()));
+            menu.Items.Add(new DXMenuItem("Cut", (s, a) => Cut()));
+            menu.Items.Add(new DXMenuItem("Copy", (s, a) => Copy()));
+            menu.Items.Add(new DXMenuItem("Paste", (s, a) => Paste()));
+            menu.Items.Add(new DXMenuItem("Delete", (s, a) => SelectedText = ""));
+            menu.Items.Add(new DXMenuItem("Select All", (s, a) => SelectAll()));
+            PopupMenuShowing?.Invoke(this, new PopupMenuShowingEventArgs(menu));
+            ContextMenuStrip strip = new ContextMenuStrip();
+            foreach (DXMenuItem item in menu.Items)
+                strip.Items.Add(item.Caption, null, item.Click);
+            strip.Show(this, e.Location);
         }
     }
 }
