@@ -106,10 +106,8 @@ namespace DevExpress.XtraRichEdit
     public class SimpleView { public Padding Padding; }
     public class RichEditViews { public readonly SimpleView SimpleView = new SimpleView(); }
 
-    public partial class RichEditControl : RichTextBox
+    public class RichEditControl : RichTextBox
     {
-        private BorderStyles borderStyle;
-
         public RichEditControl()
         {
             Appearance = new RichEditAppearance(this);
@@ -124,12 +122,7 @@ namespace DevExpress.XtraRichEdit
 
         public new BorderStyles BorderStyle
         {
-            get { return borderStyle; }
-            set
-            {
-                borderStyle = value;
-                base.BorderStyle = (value == BorderStyles.NoBorder) ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle;
-            }
+            set { base.BorderStyle = (value == BorderStyles.NoBorder) ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
         }
 
         public event PopupMenuShowingEventHandler PopupMenuShowing;
@@ -180,6 +173,21 @@ namespace DevExpress.XtraRichEdit
             }
         }
 
+        // Mono's RichTextBox puts its own RTF on the clipboard, which spoils characters above
+        // U+00FF, so pasting takes the clipboard's text.
+        private void PasteText()
+        {
+            Paste(DataFormats.GetFormat(DataFormats.UnicodeText));
+        }
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData != (Keys.Control | Keys.V))
+                return base.ProcessCmdKey(ref msg, keyData);
+            PasteText();
+            return true;
+        }
+
         // A right click builds the menu of the editor's commands, lets PopupMenuShowing trim it,
         // and shows what is left.
         protected override void OnMouseUp(MouseEventArgs e)
@@ -191,7 +199,7 @@ namespace DevExpress.XtraRichEdit
             menu.Items.Add(new DXMenuItem("Undo", (s, a) => Undo()));
             menu.Items.Add(new DXMenuItem("Cut", (s, a) => Cut()));
             menu.Items.Add(new DXMenuItem("Copy", (s, a) => Copy()));
-            menu.Items.Add(new DXMenuItem("Paste", (s, a) => Paste()));
+            menu.Items.Add(new DXMenuItem("Paste", (s, a) => PasteText()));
             menu.Items.Add(new DXMenuItem("Delete", (s, a) => SelectedText = ""));
             menu.Items.Add(new DXMenuItem("Select All", (s, a) => SelectAll()));
             PopupMenuShowing?.Invoke(this, new PopupMenuShowingEventArgs(menu));

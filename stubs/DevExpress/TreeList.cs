@@ -14,6 +14,15 @@ namespace DevExpress.XtraTreeList
         }
 
         public TreeListNodesIterator NodesIterator { get; }
+        public TreeListNode FocusedNode { get { return (TreeListNode)SelectedNode; } }
+
+        // Adds a node under the parent, or at the top for null, with nodeData as its data record.
+        public TreeListNode AppendNode(object nodeData, TreeListNode parentNode)
+        {
+            TreeListNode node = new TreeListNode { DataRecord = nodeData };
+            (parentNode == null ? Nodes : parentNode.Nodes).Add(node);
+            return node;
+        }
 
         public object GetDataRecordByNode(TreeListNode node)
         {
@@ -29,6 +38,12 @@ namespace DevExpress.XtraTreeList.Nodes
         internal object DataRecord;
 
         public TreeList TreeList { get { return (TreeList)TreeView; } }
+
+        // The tree has one column, whose value the node shows.
+        public void SetValue(object columnID, object value)
+        {
+            Text = value.ToString();
+        }
 
         public bool Expanded
         {

@@ -1,9 +1,16 @@
 // Stand-in for the DevExpress XtraTabControl, built on the WinForms TabControl. It holds only the
 // members this project calls.
+using System;
 using System.Windows.Forms;
 
 namespace DevExpress.XtraTab
 {
+    public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
+
+    public class TabPageChangedEventArgs : EventArgs
+    {
+    }
+
     public class XtraTabPage : TabPage
     {
     }
@@ -20,6 +27,11 @@ namespace DevExpress.XtraTab
             owner.TabPages.Add(page);
             return page;
         }
+
+        public void Remove(XtraTabPage page)
+        {
+            owner.TabPages.Remove(page);
+        }
     }
 
     public class XtraTabControl : TabControl
@@ -30,5 +42,18 @@ namespace DevExpress.XtraTab
         }
 
         public new XtraTabPageCollection TabPages { get; }
+        public event TabPageChangedEventHandler SelectedPageChanged;
+
+        public XtraTabPage SelectedTabPage
+        {
+            get { return (XtraTabPage)SelectedTab; }
+            set { SelectedTab = value; }
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs());
+        }
     }
 }
