@@ -76,7 +76,7 @@ namespace DevExpress.XtraRichEdit
         private readonly Control owner;
         internal AppearanceObject(Control owner) { this.owner = owner; }
         public readonly AppearanceOptions Options = new AppearanceOptions();
-        public Font Font { get { return owner.Font; } set { owner.Font = value; } }
+        public Font Font { set { owner.Font = value; } }
     }
 
     public class RichEditAppearance
