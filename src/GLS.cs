@@ -155,7 +155,7 @@ namespace Judoom
         // Copy one file to another
         public static bool CopyFile(string sFrom, string sTo, bool bOverWrite = true)
         {
-            bool bResult = true;
+            bool bResult = false;
 
             if (File.Exists(sFrom) == true)
             {
@@ -321,11 +321,17 @@ namespace Judoom
         {
             // The second argument false means an existing file is replaced, not appended to.
             StreamWriter writer = new StreamWriter(sFile, false, Encoding.Default);
-            foreach (string sLine in list)
+            try
             {
-                writer.WriteLine(sLine);
+                foreach (string sLine in list)
+                {
+                    writer.WriteLine(sLine);
+                }
             }
-            writer.Close();
+            finally
+            {
+                writer.Close();
+            }
         }
 
         // Create a file with passed in exact contents
@@ -337,8 +343,14 @@ namespace Judoom
             if (Directory.Exists(sFolder) == true)
             {
                 StreamWriter writer = new StreamWriter(sFileName, false, Encoding.Default); 
-                writer.WriteLine(sContents);
-                writer.Close();
+                try
+                {
+                    writer.WriteLine(sContents);
+                }
+                finally
+                {
+                    writer.Close();
+                }
             }
         }
 

@@ -115,6 +115,7 @@ namespace Judoom
             richEdit = new RichEditControl();
             tabPage = tabControl.TabPages.Add(sName);
 
+            richEdit.Dispose();
             richEdit = new RichEditControl();
             richEdit.Document.Sections[0].Page.PaperKind = System.Drawing.Printing.PaperKind.A4;
             SectionMargins margins = richEdit.Document.Sections[0].Margins;
@@ -337,8 +338,8 @@ namespace Judoom
             FILE_TYPE ft = GLS.GetFileType(fileName);
             bool bResult = true;
 
-            // Any exception from saving returns false and leaves Modified set, so the document
-            // still counts as unsaved.
+            // A file type it cannot write, or any exception from saving, returns false and leaves
+            // Modified set, so the document still counts as unsaved.
             try
             {
                 // Support many file types
@@ -361,6 +362,10 @@ namespace Judoom
                 else if (ft == FILE_TYPE.FILE_TEXT)
                 {
                     richEdit.SaveDocument(fileName, DocumentFormat.PlainText);
+                }
+                else
+                {
+                    bResult = false;
                 }
             }
             catch

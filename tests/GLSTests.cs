@@ -72,7 +72,7 @@ namespace Judoom.Tests
             Assert.Equal("old", File.ReadAllText(to));
             Assert.True(GLS.CopyFile(from, to));
             Assert.Equal("new", File.ReadAllText(to));
-            Assert.True(GLS.CopyFile(Path.Combine(folder, "missing"), to));
+            Assert.False(GLS.CopyFile(Path.Combine(folder, "missing"), to));
         }
 
         [Fact]

@@ -106,6 +106,18 @@ namespace Judoom.Tests
         }
 
         [Fact]
+        public void WithNoNameOrAnUnknownExtensionSaveFailsAndTheEditsStayUnsaved()
+        {
+            NewPage page = CreatePage();
+            Type(page.RichEdit, "text");
+            Assert.False(page.DoFileSave());
+            page.FileName = NewFile(".pdf");
+            Assert.False(page.DoFileSave());
+            Assert.False(File.Exists(page.FileName));
+            Assert.True(page.RichEdit.Modified);
+        }
+
+        [Fact]
         public void TypingGetsSmartQuotesAndEmDashes()
         {
             NewPage page = CreatePage();
