@@ -35,7 +35,7 @@ namespace Judoom
     public bool    m_bOpenLastDocument;
     public bool    m_bSmartQuotes;
     public bool    m_bEmDashHandler;
-    public bool    m_bLargeICons;
+    public bool    m_bLargeIcons;
     public bool    m_bFileTree;
     public bool    m_bDocsTree;
     public bool    m_bProject1Tree;
@@ -103,7 +103,7 @@ namespace Judoom
       m_bPrintLayout     = true;
       m_bFileExtensions = false;
       m_bOpenLastDocument = true;
-      m_bLargeICons = false;
+      m_bLargeIcons = false;
       m_bFileTree   = true;
       m_bDocsTree   = true;
       m_bProject1Tree = true;
@@ -154,7 +154,7 @@ namespace Judoom
         sList.Add("openlastdocument=true");
       else
         sList.Add("openlastdocument=false");
-      if (m_bLargeICons == true)
+      if (m_bLargeIcons == true)
         sList.Add("largeicons=true");
       else
         sList.Add("largeicons=false");
@@ -213,73 +213,73 @@ namespace Judoom
         for (int j = 0; j < sList.Count; j++)
         {
           string  line = sList[j];
-          string  upper = GLS.GetBefore(line, "=");
-          string  name  = GLS.GetAfter(line, "=");
+          string  key   = GLS.GetBefore(line, "=");
+          string  value = GLS.GetAfter(line, "=");
           // Keys are compared case-sensitively, so "Top" would be ignored.
-          if (upper == "top")
-            m_nTop = GLS.StrToIntDef(name, -1);
-          else if (upper == "left")
-            m_nLeft = GLS.StrToIntDef(name, -1);
-          else if (upper == "width")
-            m_nWidth = GLS.StrToIntDef(name, -1);
-          else if (upper == "height")
-            m_nHeight = GLS.StrToIntDef(name, -1);
-          else if (upper == "panelwidth")
-            m_nPanelWidth = GLS.StrToIntDef(name, -1);
-          else if (upper == "defaultfiletype")
+          if (key == "top")
+            m_nTop = GLS.StrToIntDef(value, -1);
+          else if (key == "left")
+            m_nLeft = GLS.StrToIntDef(value, -1);
+          else if (key == "width")
+            m_nWidth = GLS.StrToIntDef(value, -1);
+          else if (key == "height")
+            m_nHeight = GLS.StrToIntDef(value, -1);
+          else if (key == "panelwidth")
+            m_nPanelWidth = GLS.StrToIntDef(value, -1);
+          else if (key == "defaultfiletype")
           {
             // A value that does not parse falls back to 1. The range check then keeps
             // DefaultFileExtension and DefaultFileFilter to the four types they map.
-            m_nDefaultFileType = GLS.StrToIntDef(name, 1);
+            m_nDefaultFileType = GLS.StrToIntDef(value, 1);
             if (m_nDefaultFileType > 4 || m_nDefaultFileType < 1)
               m_nDefaultFileType = 1;    // rtf
           }
-          else if (upper == "max")
-            m_bMaximised = name == "true";
-          else if (upper == "showfiles")
-            m_bShowFilePanel = name == "true";
-          else if (upper == "autoemdashes")
-            m_bEmDashHandler = name == "true";
-          else if (upper == "smartquotes")
-            m_bSmartQuotes = name == "true";
-          else if (upper == "openlastdocument")
-            m_bOpenLastDocument = name == "true";
-          else if (upper == "largeicons")
-            m_bLargeICons = name == "true";
-          else if (upper == "filetree")
-            m_bFileTree = name == "true";
-          else if (upper == "docstree")
-            m_bDocsTree = name == "true";
-          else if (upper == "project1tree")
-            m_bProject1Tree = name == "true";
-          else if (upper == "project2tree")
-            m_bProject2Tree = name == "true";
-          else if (upper == "printlayout")
-            m_bPrintLayout = name == "true";
-          else if (upper == "fileextensions")
-            m_bFileExtensions = name == "true";
-          else if (upper == "defaultFont")
-            m_sDefaultFont = name;
-          else if (upper == "defaultFontSize")
-            m_nDefaultFontSize = GLS.StrToIntDef(name, 11);
-          else if (upper == "lastfilefolder")
-            m_sRtfFilesFolder = name;
-          else if (upper == "savetofolder")
-            m_sSaveToFolder = name;
-          else if (upper == "currentprojectfolder")
-            m_sCurrentProjectFolder = name;
-          else if (upper == "selectedfiletab")
-            m_nSelectedFileTab = GLS.StrToIntDef(name, -1);
-          else if (upper == "project1name")
-            m_sProject1Name = name;
-          else if (upper == "project2name")
-            m_sProject2Name = name;
-          else if (upper == "project1folder")
-            m_sProject1Folder = name;
-          else if (upper == "project2folder")
-            m_sProject2Folder = name;
-          else if (upper == "lastdoc")
-            m_sLastDoc = name;
+          else if (key == "max")
+            m_bMaximised = value == "true";
+          else if (key == "showfiles")
+            m_bShowFilePanel = value == "true";
+          else if (key == "autoemdashes")
+            m_bEmDashHandler = value == "true";
+          else if (key == "smartquotes")
+            m_bSmartQuotes = value == "true";
+          else if (key == "openlastdocument")
+            m_bOpenLastDocument = value == "true";
+          else if (key == "largeicons")
+            m_bLargeIcons = value == "true";
+          else if (key == "filetree")
+            m_bFileTree = value == "true";
+          else if (key == "docstree")
+            m_bDocsTree = value == "true";
+          else if (key == "project1tree")
+            m_bProject1Tree = value == "true";
+          else if (key == "project2tree")
+            m_bProject2Tree = value == "true";
+          else if (key == "printlayout")
+            m_bPrintLayout = value == "true";
+          else if (key == "fileextensions")
+            m_bFileExtensions = value == "true";
+          else if (key == "defaultFont")
+            m_sDefaultFont = value;
+          else if (key == "defaultFontSize")
+            m_nDefaultFontSize = GLS.StrToIntDef(value, 11);
+          else if (key == "lastfilefolder")
+            m_sRtfFilesFolder = value;
+          else if (key == "savetofolder")
+            m_sSaveToFolder = value;
+          else if (key == "currentprojectfolder")
+            m_sCurrentProjectFolder = value;
+          else if (key == "selectedfiletab")
+            m_nSelectedFileTab = GLS.StrToIntDef(value, -1);
+          else if (key == "project1name")
+            m_sProject1Name = value;
+          else if (key == "project2name")
+            m_sProject2Name = value;
+          else if (key == "project1folder")
+            m_sProject1Folder = value;
+          else if (key == "project2folder")
+            m_sProject2Folder = value;
+          else if (key == "lastdoc")
+            m_sLastDoc = value;
         }
       }
       else

@@ -19,7 +19,7 @@ namespace Judoom
         public const string SKIN_OFFICE_2010_BLUE = "Office 2010 Blue";
         public const string SKIN_OFFICE_2010_BLACK = "Office 2010 Black";
         public const string SKIN_OFFICE_2010_SILVER = "Office 2010 Silver";
-        public const string SKIN_OFFICE_2010 = "Office 2013";
+        public const string SKIN_OFFICE_2013 = "Office 2013";
 
         // Default config files
         public const string m_sSettingsFile = "settings.dat";
@@ -29,7 +29,7 @@ namespace Judoom
         public const string m_sTree3 = "tree3.txt";
         public const string m_sTree4 = "tree4.txt";
         public const string m_sDefaultFont = "Calibri";
-        public const int m_nDefgaultWordsPerPage = 280;
+        public const int m_nDefaultWordsPerPage = 280;
 
         // Website URLs
         public const string m_sJudoomWebsite = "http://www.product.example/";

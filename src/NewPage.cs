@@ -155,7 +155,7 @@ namespace Judoom
             richEdit.PopupMenuShowing += new PopupMenuShowingEventHandler(editorMenuShow);
             richEdit.AutoCorrect += new AutoCorrectEventHandler(richEdit_AutoCorrect);
             richEdit.TextChanged += new EventHandler(textChange);
-            richEdit.InvalidFormatException += new DevExpress.XtraRichEdit.RichEditInvalidFormatExceptionEventHandler(richEditControl1_InvalidFormatException);
+            richEdit.InvalidFormatException += new DevExpress.XtraRichEdit.RichEditInvalidFormatExceptionEventHandler(richEdit_InvalidFormatException);
             tabPage.Controls.Add(richEdit);
         }
 
@@ -382,7 +382,7 @@ namespace Judoom
         }
 
         // Called if problems opening this file
-        private void richEditControl1_InvalidFormatException(object sender, DevExpress.XtraRichEdit.RichEditInvalidFormatExceptionEventArgs e)
+        private void richEdit_InvalidFormatException(object sender, DevExpress.XtraRichEdit.RichEditInvalidFormatExceptionEventArgs e)
         {
             // Raised by the editor while it reads a document; the message is meant for showing to
             // the user.

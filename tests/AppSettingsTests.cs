@@ -22,7 +22,7 @@ namespace Judoom.Tests
                 m_nTop = 11, m_nLeft = 12, m_nWidth = 913, m_nHeight = 714, m_nPanelWidth = 215,
                 m_nDefaultFileType = 3, m_bMaximised = true, m_bShowFilePanel = false,
                 m_bEmDashHandler = false, m_bSmartQuotes = false, m_bOpenLastDocument = false,
-                m_bLargeICons = true, m_bFileTree = false, m_bDocsTree = false,
+                m_bLargeIcons = true, m_bFileTree = false, m_bDocsTree = false,
                 m_bProject1Tree = false, m_bProject2Tree = false, m_bPrintLayout = false,
                 m_bFileExtensions = true, m_sDefaultFont = "Serif", m_nDefaultFontSize = 14,
                 m_nSelectedFileTab = 2, m_sProject1Name = "P1", m_sProject2Name = "P2",
