@@ -98,7 +98,7 @@ namespace Judoom
       m_sProject1Folder  = "";
       m_sProject2Folder  = "";
       m_sLastDoc         = "";
-      m_sDefaultFont     = "Calibri";
+      m_sDefaultFont     = GLS.m_sDefaultFont;
       m_nDefaultFontSize = 11;
       m_bPrintLayout     = true;
       m_bFileExtensions = false;
@@ -197,14 +197,14 @@ namespace Judoom
 
       // The working and exe folders are not saved, because the constructor works them out again on
       // every run.
-      string  s = m_sWorkingFolder + "settings.dat";
+      string  s = m_sWorkingFolder + GLS.m_sSettingsFile;
       GLS.WriteFile(sList, s);
     }
 
     // ----------------------------------------------------------------------
     public void ReadSettings()
     {
-      string  s = m_sWorkingFolder + "settings.dat";
+      string  s = m_sWorkingFolder + GLS.m_sSettingsFile;
       if (File.Exists(s) == true)
       {
         List<string>  sList = new List<string>();
