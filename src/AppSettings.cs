@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
 using System.IO;
-using DevExpress.XtraEditors;
-using DevExpress.XtraRichEdit;
-using DevExpress.XtraRichEdit.API.Native;
 
 namespace Judoom
 {

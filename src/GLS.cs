@@ -359,15 +359,12 @@ namespace Judoom
         {
             // Only CR, LF, tab, vertical tab and form feed are dropped; spaces still count.
             // Example: "ab\r\ncd\t" has length 7 and gives 4.
-            int nResult = sText.Length;
-
             sText = sText.Replace("\r", "");
             sText = sText.Replace("\n", "");
             sText = sText.Replace("\t", "");
             sText = sText.Replace("\v", ""); // vertical tab
             sText = sText.Replace("\f", ""); // form feed
-            nResult = sText.Length;
-            return nResult;
+            return sText.Length;
         }
 
         // See if this ch is a space-like character
@@ -375,7 +372,7 @@ namespace Judoom
         {
             // Covers space, tab, line feed, vertical tab, form feed and carriage return. Any other
             // character, including a non-breaking space, counts as part of a word.
-            if (ch == '\x20' || ch == '\t' || ch == '\n' || ch == '\x0B' || ch == '\x0C' || ch == '\x0D' || ch == '\n')
+            if (ch == ' ' || ch == '\t' || ch == '\n' || ch == '\v' || ch == '\f' || ch == '\r')
             {
                 return true;
             }

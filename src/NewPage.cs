@@ -126,7 +126,7 @@ namespace Judoom
             margins.Top = Units.HundredthsOfInchToDocuments(100);
 
             richEdit.ActiveViewType = (m_bPrintLayout == true) ? RichEditViewType.PrintLayout : RichEditViewType.Simple;
-            richEdit.Appearance.Text.Font = new System.Drawing.Font(settings.m_sDefaultFont, settings.m_nDefaultFontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            richEdit.Appearance.Text.Font = new System.Drawing.Font(settings.m_sDefaultFont, settings.m_nDefaultFontSize, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
             richEdit.Appearance.Text.Options.UseFont = true;
             richEdit.BorderStyle = DevExpress.XtraEditors.Controls.BorderStyles.Flat;
             richEdit.Dock = System.Windows.Forms.DockStyle.Fill;
